@@ -1,0 +1,11 @@
+using UnityEngine;
+using TMPro;
+
+public class RichTextEnabled : MonoBehaviour
+{
+    void Awake()
+    {
+        TextMeshProUGUI TextMesh = GetComponent<TextMeshProUGUI>();
+        TextMesh.richText = true;
+    }
+}

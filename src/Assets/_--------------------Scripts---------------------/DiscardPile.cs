@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DiscardPile : MonoBehaviour
+{
+    public GridManager GridManager;
+}
