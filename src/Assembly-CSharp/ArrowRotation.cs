@@ -1,0 +1,7 @@
+public enum ArrowRotation
+{
+    None,
+    Left,
+    Right,
+    Flip
+}

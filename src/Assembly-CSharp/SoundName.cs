@@ -1,0 +1,8 @@
+public enum SoundName
+{
+    ButtonConfirm,
+    ButtonCancel,
+    FlipCard,
+    Pop,
+    Victory
+}

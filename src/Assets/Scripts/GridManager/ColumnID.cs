@@ -1,0 +1,7 @@
+public enum ColumnID
+{
+    None,
+    Left,
+    Middle,
+    Right
+}

@@ -1,0 +1,7 @@
+public enum RowID
+{
+    None,
+    Down,
+    Middle,
+    Top
+}

@@ -1,0 +1,9 @@
+public enum TextColor
+{
+    Green,
+    Gray,
+    Blue,
+    Pink,
+    Red,
+    Yellow
+}

@@ -1,0 +1,7 @@
+public enum ArrowDirection
+{
+    Up,
+    Down,
+    Left,
+    Right
+}

@@ -1,0 +1,7 @@
+public enum CardAffinity
+{
+    Green,
+    Yellow,
+    Red,
+    Blue
+}

@@ -1,0 +1,8 @@
+public enum CardType
+{
+    None,
+    Swap,
+    Scroll,
+    Column,
+    Row
+}

@@ -1,0 +1,5 @@
+public enum DropTargetType
+{
+    Card,
+    Arrow
+}
