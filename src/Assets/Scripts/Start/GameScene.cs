@@ -138,19 +138,22 @@ public static class GameScene
         prefabs.gameObject.SetActive(false);
         grid.CardPrefab = CardPrefab(prefabs);
         grid.CardAction = ActionTarget<CardActionComponent>("CardAction", prefabs, 130, 170);
-        grid.ScoreTextPrefab = SceneBuilder.AddText("ScoreText", prefabs, 0, 0, 80, 40, "").gameObject.AddComponent<ScoreText>();
+        // What flies over the grid does not catch the pointer
+        TextMeshProUGUI scoreText = SceneBuilder.AddText("ScoreText", prefabs, 0, 0, 80, 40, "");
+        scoreText.raycastTarget = false;
+        grid.ScoreTextPrefab = scoreText.gameObject.AddComponent<ScoreText>();
         grid.HeartParticle = SceneBuilder.Make("HeartParticle", prefabs, 0, 0, 24, 24);
-        SceneBuilder.AddImage(grid.HeartParticle);
+        SceneBuilder.AddImage(grid.HeartParticle, raycastTarget: false);
         grid.HeartParticle.AddComponent<BoxCollider2D>().size = new Vector2(24, 24);
         grid.HeartParticle.AddComponent<AudioSource>();
         grid.HeartParticle.AddComponent<HeartParticle>();
     }
 
-    // A drop target, resting on the discard pile until a drag places it
+    // A drop target, resting on the discard pile until a drag places it; found by its collider, not by the pointer
     static GameObject ActionTarget<T>(string name, Transform parent, float width, float height) where T : Component, new()
     {
         GameObject target = SceneBuilder.Make(name, parent, 270, 90, width, height);
-        SceneBuilder.AddImage(target, Resources.Load<Sprite>("Sprites/ActionBorder"));
+        SceneBuilder.AddImage(target, Resources.Load<Sprite>("Sprites/ActionBorder"), raycastTarget: false);
         target.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
         target.AddComponent<T>();
         return target;
