@@ -31,6 +31,12 @@ public abstract class GameTest : IDisposable
 
     protected GridManager Grid => GameObject.FindGameObjectWithTag("GridManager")?.GetComponent<GridManager>();
 
+    protected static string Text(string name) => GameObject.Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
+
+    protected static Stack<CardComponent>[] Row(GridManager grid, int y) => Enumerable.Range(0, 3).Select(x => grid.CardInstances[x, y]).ToArray();
+
+    protected static Stack<CardComponent>[] Column(GridManager grid, int x) => Enumerable.Range(0, 3).Select(y => grid.CardInstances[x, y]).ToArray();
+
     protected void Tap(string name) => Host.Tap(Host.Point(name).Value);
 
     // A game without the tutorial, its cards dealt and the top ones face up

@@ -8,12 +8,6 @@ using Xunit;
 // One test a job of the design, each through the scenes and the pointer as a player meets them.
 public class JobTests : GameTest
 {
-    static string Text(string name) => GameObject.Find(name).GetComponent<TextMeshProUGUI>().text;
-
-    static Stack<CardComponent>[] Row(GridManager grid, int y) => Enumerable.Range(0, 3).Select(x => grid.CardInstances[x, y]).ToArray();
-
-    static Stack<CardComponent>[] Column(GridManager grid, int x) => Enumerable.Range(0, 3).Select(y => grid.CardInstances[x, y]).ToArray();
-
     [Fact]
     public void TheMenusHighscoresPageShowsTheThreeBestScores()
     {
