@@ -213,9 +213,13 @@ public class JobTests : GameTest
         CardActionComponent hovered = Assert.Single(actions, a => a.GetComponent<Image>().sprite.name == "ActionBorderActive");
         Assert.Equal((Vector2)(target + new Vector3(0, 4, 0)), (Vector2)hovered.transform.position);
 
+        CardSelector selector = GameObject.FindGameObjectWithTag("CardSelector").GetComponent<CardSelector>();
+        Assert.True(selector.TopParticles.isPlaying);
+
         Host.Move(new Vector2(30, 30));
         Assert.All(actions, a => Assert.Equal("ActionBorder", a.GetComponent<Image>().sprite.name));
         Host.Release(new Vector2(30, 30));
+        Assert.False(selector.TopParticles.isPlaying);
     }
 
     [Fact]
