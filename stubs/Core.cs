@@ -120,7 +120,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             var component = (T)Attach(new T());
-            if (activeInHierarchy && !Engine.building) Engine.Awaken(this);
+            Engine.Awaken(this);
             return component;
         }
 
