@@ -120,17 +120,17 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void SaveHighscoreKeepsTheBestThreeInOrder()
+    public void SaveHighscoreKeepsTheBestThreeInOrderAndLeavesOutALowerScore()
     {
         PlayerPrefs.SetInt("Highscore1", 50);
-        PlayerPrefs.SetInt("Highscore2", 30);
-        PlayerPrefs.SetInt("Highscore3", 10);
+        PlayerPrefs.SetInt("Highscore2", 10);
+        PlayerPrefs.SetInt("Highscore3", 30);
         GridManager grid = StartGame();
-        grid.TotalScore.Score = 40;
+        grid.TotalScore.Score = 5;
 
         grid.SaveHighscore();
 
-        Assert.Equal(new[] { 50, 40, 30 }, new[] { "Highscore1", "Highscore2", "Highscore3" }.Select(k => PlayerPrefs.GetInt(k)));
+        Assert.Equal(new[] { 50, 30, 10 }, new[] { "Highscore1", "Highscore2", "Highscore3" }.Select(k => PlayerPrefs.GetInt(k)));
     }
 
     [Fact]
