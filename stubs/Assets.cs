@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    // Loads from the Resources folder beside the program: .png as Texture2D or Sprite, .json as a ScriptableObject.
+    // Loads from the Resources folder beside the program: .png as Texture2D or Sprite, .wav as AudioClip, .json as a ScriptableObject.
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> _loaded = new Dictionary<(string, Type), Object>();
@@ -29,6 +29,10 @@ namespace UnityEngine
             else if (File.Exists(file + ".png") && type == typeof(Sprite))
             {
                 asset = Sprite.Create(Load<Texture2D>(path), default, default);
+            }
+            else if (File.Exists(file + ".wav") && type.IsAssignableFrom(typeof(AudioClip)))
+            {
+                asset = new AudioClip { name = Path.GetFileName(path) };
             }
             else if (File.Exists(file + ".json") && typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -103,12 +107,15 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    // Nothing can be heard here: a source keeps its clip, and playing it is silent.
+    // Nothing can be heard here: a source keeps its clip, and playing it prints the clip's name.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
 
-        public void Play() { }
+        public void Play()
+        {
+            if (clip != null) Console.WriteLine("play " + clip.name);
+        }
     }
 
     public sealed class AudioSettings { }

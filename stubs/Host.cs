@@ -137,11 +137,14 @@ namespace UnityEngine
             for (int frames = (int)Math.Round(seconds / Engine.FrameLength); frames > 0; frames--) Engine.Frame();
         }
 
-        // Each active, enabled Graphic in draw order: name, position, sprite or text, alpha when under 1.
+        // Each active, enabled Graphic on the screen, in draw order: name, position, sprite or text, alpha when under 1.
         public void PrintScreen()
         {
             foreach (GameObject g in Engine.All())
             {
+                // The screen grown by the object's size holds its centre when some of it shows
+                var grown = new Bounds(new Vector3(Screen.width / 2f, Screen.height / 2f, 0), new Vector3(Screen.width, Screen.height, 0) + Scaled(g.transform));
+                if (!grown.Contains(g.transform.position)) continue;
                 foreach (Graphic graphic in g.components.OfType<Graphic>().Where(x => x.enabled))
                 {
                     string shown = graphic is Image image ? image.sprite?.name ?? "-"

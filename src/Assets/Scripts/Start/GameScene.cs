@@ -25,7 +25,8 @@ public static class GameScene
         grid.Canvas = canvas.GetComponent<Canvas>();
         grid.Deck = Resources.Load<DeckDefinition>("Deck");
 
-        grid.DiscardPile = SceneBuilder.Make("DiscardPile", canvas, 270, 90, 120, 160);
+        // Below the screen, as the highscore window: the scripts park the drop targets and the tutorial's arrow on it
+        grid.DiscardPile = SceneBuilder.Make("DiscardPile", canvas, 270, -400, 120, 160);
         SceneBuilder.AddImage(grid.DiscardPile, Resources.Load<Sprite>("Sprites/CardBack"));
         grid.DiscardPile.AddComponent<DiscardPile>().GridManager = grid;
 
@@ -79,24 +80,25 @@ public static class GameScene
 
         grid.ScoreTextContainer = SceneBuilder.Make("ScoreTextContainer", canvas, 270, 480, Screen.width, Screen.height);
 
-        GameObject totalScoreObject = SceneBuilder.Make("TotalScore", canvas, 380, 890, 140, 60);
+        GameObject totalScoreObject = SceneBuilder.Make("TotalScore", canvas, 380, 890, 140, 36);
         SceneBuilder.AddImage(totalScoreObject);
-        totalScoreObject.AddComponent<BoxCollider2D>().size = new Vector2(140, 60);
+        totalScoreObject.AddComponent<BoxCollider2D>().size = new Vector2(140, 36);
         grid.TotalScore = totalScoreObject.AddComponent<TotalScore>();
-        grid.TotalScore.ScoreText = SceneBuilder.AddText("TotalScoreText", totalScoreObject.transform, 380, 890, 140, 60, "0");
+        grid.TotalScore.ScoreText = SceneBuilder.AddText("TotalScoreText", totalScoreObject.transform, 380, 890, 140, 36, "0");
         grid.TotalScore.GridManager = grid;
 
-        grid.AffinityHeart = SceneBuilder.Make("AffinityHeart", canvas, 50, 890, 60, 60);
+        // The tutorial's arrows stand below the heart and below the next turn's banner, which peeks out at its left
+        grid.AffinityHeart = SceneBuilder.Make("AffinityHeart", canvas, 90, 890, 46, 46);
         SceneBuilder.AddImage(grid.AffinityHeart);
         grid.AffinityHeart.AddComponent<AffinityHeart>();
 
-        GameObject affinityObject = SceneBuilder.Make("AffinityManager", canvas, 180, 890, 180, 60);
+        GameObject affinityObject = SceneBuilder.Make("AffinityManager", canvas, 70, 890, 110, 46);
         grid.AffinityManager = affinityObject.AddComponent<AffinityManager>();
         grid.AffinityManager.AffinityDef = Resources.Load<AffinityDefinition>("AffinityDefinition");
         grid.AffinityManager.GridManager = grid;
-        grid.AffinityManager.CurrentAffinityObj = Banner("CurrentAffinity", affinityObject.transform, 130, 70, 50);
-        grid.AffinityManager.SecondAffinityObj = Banner("SecondAffinity", affinityObject.transform, 195, 50, 36);
-        grid.AffinityManager.ThirdAffinityObj = Banner("ThirdAffinity", affinityObject.transform, 245, 40, 30);
+        grid.AffinityManager.CurrentAffinityObj = Banner("CurrentAffinity", affinityObject.transform, 98, 894, 26, 22);
+        grid.AffinityManager.SecondAffinityObj = Banner("SecondAffinity", affinityObject.transform, 63, 896, 30, 24);
+        grid.AffinityManager.ThirdAffinityObj = Banner("ThirdAffinity", affinityObject.transform, 30, 896, 24, 20);
 
         GameObject overlay = SceneBuilder.Make("OverlayTutorial", canvas, 270, 480, Screen.width, Screen.height);
         SceneBuilder.AddImage(overlay, raycastTarget: false).color = new Color(0, 0, 0);
@@ -152,7 +154,7 @@ public static class GameScene
     // A drop target, resting on the discard pile until a drag places it; found by its collider, not by the pointer
     static GameObject ActionTarget<T>(string name, Transform parent, float width, float height) where T : Component, new()
     {
-        GameObject target = SceneBuilder.Make(name, parent, 270, 90, width, height);
+        GameObject target = SceneBuilder.Make(name, parent, 270, -400, width, height);
         SceneBuilder.AddImage(target, Resources.Load<Sprite>("Sprites/ActionBorder"), raycastTarget: false);
         target.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
         target.AddComponent<T>();
@@ -164,9 +166,9 @@ public static class GameScene
         return SceneBuilder.Make(name, parent, parent.position.x, parent.position.y, 10, 10).AddComponent<ParticleSystem>();
     }
 
-    static GameObject Banner(string tag, Transform parent, float x, float width, float height)
+    static GameObject Banner(string tag, Transform parent, float x, float y, float width, float height)
     {
-        GameObject banner = SceneBuilder.Make(tag, parent, x, 890, width, height);
+        GameObject banner = SceneBuilder.Make(tag, parent, x, y, width, height);
         banner.tag = tag;
         SceneBuilder.AddImage(banner);
         return banner;
@@ -184,10 +186,11 @@ public static class GameScene
         references.cardDropTarget = card.AddComponent<DropTargetComponent>();
         references.AudioSource = card.AddComponent<AudioSource>();
         references.canvasRenderer = card.AddComponent<CanvasRenderer>();
-        references.HeartImage = SceneBuilder.Make("CardHeart", card.transform, -40, 60, 36, 36);
+        // At the card's upper right, where the tutorial's arrow points at it from the right
+        references.HeartImage = SceneBuilder.Make("CardHeart", card.transform, 28, 42, 36, 36);
         SceneBuilder.AddImage(references.HeartImage);
         references.HeartImage.SetActive(false);
-        references.CardScoreText = SceneBuilder.AddText("CardScore", card.transform, -40, 60, 36, 36, "1");
+        references.CardScoreText = SceneBuilder.AddText("CardScore", card.transform, 28, 42, 36, 36, "1");
         return references;
     }
 }
