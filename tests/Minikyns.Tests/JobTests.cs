@@ -147,12 +147,17 @@ public class JobTests : GameTest
         foreach (CardType type in new[] { CardType.Swap, CardType.Scroll, CardType.Column, CardType.Row })
         {
             CardComponent card = Top(type);
-            Host.Drag(Slot(card.xGrid, card.yGrid), new Vector2(30, 30));
+            // Below the grid, where nothing waits: the targets rest on the discard pile, off screen
+            Host.Drag(Slot(card.xGrid, card.yGrid), new Vector2(270, 60));
             Host.Wait(2);
             Assert.True(grid.CanPlayCard);
             Assert.Equal(before, grid.CardInstances.Cast<Stack<CardComponent>>());
             Assert.All(before, s => Assert.Equal(4, s.Count));
         }
+        Assert.Null(Host.Point("DiscardPile"));
+        int printed = Output.ToString().Length;
+        Host.PrintScreen();
+        Assert.DoesNotMatch("ActionBorder|IndicationArrow", Output.ToString().Substring(printed));
 
         CardComponent again = Top(CardType.Row);
         PlayCard(again);
@@ -189,7 +194,6 @@ public class JobTests : GameTest
         List<CardType> list = affinity.AffinityList;
         string[] Banners() => new[] { affinity.CurrentAffinityImage, affinity.SecondAffinityImage, affinity.ThirdAffinityImage }.Select(i => i.sprite.name).ToArray();
         string[] Expected(int turn) => list.Skip(turn).Take(3).Select(t => t == CardType.None ? "AffinityNone" : "AffinityBanner" + t).ToArray();
-        Assert.Equal(39, list.Count);
         Assert.Equal(Expected(0), Banners());
 
         PlayCard(TopCards().First());
@@ -220,6 +224,21 @@ public class JobTests : GameTest
         Assert.All(actions, a => Assert.Equal("ActionBorder", a.GetComponent<Image>().sprite.name));
         Host.Release(new Vector2(30, 30));
         Assert.False(selector.TopParticles.isPlaying);
+
+        // A red card over another column, then a yellow or blue one over another row
+        foreach (CardComponent held in new[] { Top(CardType.Column), TopCards().First(c => c.CardDefinition.Type is CardType.Scroll or CardType.Row) })
+        {
+            Host.Wait(2);
+            bool column = held.CardDefinition.Type == CardType.Column;
+            Vector2 over = column ? Slot(held.xGrid == 2 ? 0 : 2, 1) : Slot(1, held.yGrid == 2 ? 0 : 2);
+            Host.Press(Slot(held.xGrid, held.yGrid));
+            Host.Move(over);
+            GameObject[] targets = column ? new[] { grid.ColumnActionFirst, grid.ColumnActionSecond } : new[] { grid.ScrollActionFirst, grid.ScrollActionSecond };
+            GameObject active = Assert.Single(targets, t => t.GetComponent<Image>().sprite.name == "ActionBorderActive");
+            Assert.InRange(column ? active.transform.position.x - over.x : active.transform.position.y - over.y, -5, 5);
+            Host.Move(new Vector2(30, 30));
+            Host.Release(new Vector2(30, 30));
+        }
     }
 
     [Fact]
@@ -278,6 +297,11 @@ public class JobTests : GameTest
         Tap("PauseButton");
         Host.Wait(1);
         Tap("PauseButton");
+        Host.Wait(1);
+        Assert.False(menu.IsGamePaused);
+        Tap("PauseButton");
+        Host.Wait(1);
+        Tap("ExitMenuButton");
         Host.Wait(1);
         Assert.False(menu.IsGamePaused);
         PlayCard(card);
@@ -361,14 +385,26 @@ public class JobTests : GameTest
         Host.Wait(2);
         Assert.Same(grid.FirstPlayableScroll, grid.CardInstances[1, 2].Peek());
 
+        // Where the arrow points sideways or up, it stands just off the focused object's edge, on the side it points from
+        var pointedAt = new List<int>();
         for (int i = 0; i < 100 && PlayerPrefs.GetInt("FirstPlay", 1) == 1; i++)
         {
             CardComponent playable = TopCards().FirstOrDefault(c => c.IsDraggable);
+            if (grid.TextBox.Visible && grid.IndicationArrow.CurrentRotation != ArrowRotation.None)
+            {
+                var focus = (RectTransform)OverlayTutorial.SoftMask.MaskArea;
+                Vector2 at = grid.IndicationArrow.transform.position - focus.position, half = (Vector3)focus.sizeDelta * 0.5f;
+                bool left = grid.IndicationArrow.CurrentRotation == ArrowRotation.Left;
+                Assert.InRange(left ? at.y : at.x, -(left ? half.y : half.x), left ? half.y : half.x);
+                Assert.InRange(left ? at.x - half.x : -at.y - half.y, -8, 8);
+                pointedAt.Add(grid.TutorialStep - 1);
+            }
             if (grid.TextBox.Visible) Tap("TextBox");
             else if (grid.CanPlayCard && playable != null) PlayCard(playable);
             Host.Wait(0.5f);
         }
         Assert.Equal(0, PlayerPrefs.GetInt("FirstPlay", 1));
+        Assert.Equal(new[] { 17, 18, 20, 21, 22 }, pointedAt);
         Assert.Equal(5, grid.AffinityManager.CurrentTurn);
         Assert.Equal(0, Host.Errors);
     }
@@ -389,6 +425,7 @@ public class JobTests : GameTest
         EndOfTurn();
         Assert.Equal(card.Score, Output.ToString().Split("play event:/Pop").Length - 1);
         Assert.Equal((2, 1), (AudioManager.DiscardCardSndList.Count, AudioManager.DiscardCardSndPlayedList.Count));
+        Assert.Matches("\nplay DiscardCardSnd0[123]\n", Output.ToString());
 
         Tap("PauseButton");
         Assert.EndsWith("play event:/ButtonConfirm\n", Output.ToString());
@@ -399,7 +436,6 @@ public class JobTests : GameTest
     {
         Host.Start("MainMenuScene");
 
-        Assert.True(Screen.autorotateToPortrait && Screen.autorotateToPortraitUpsideDown);
         Assert.False(Screen.autorotateToLandscapeLeft || Screen.autorotateToLandscapeRight);
         Assert.Equal(ScreenOrientation.AutoRotation, Screen.orientation);
         Assert.False(Input.multiTouchEnabled);

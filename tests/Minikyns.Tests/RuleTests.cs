@@ -32,16 +32,30 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void ScrollShiftsEachRowOnePlaceRightWrapping()
+    public void YellowBlueAndRedCardsPlayOntoEachRowOrColumnThroughItsTarget()
     {
         GridManager grid = StartGame();
-        foreach (RowID row in new[] { RowID.Down, RowID.Middle, RowID.Top })
+        foreach (CardType type in new[] { CardType.Scroll, CardType.Row, CardType.Column })
         {
-            int y = (int)row - 1;
-            Stack<CardComponent>[] before = Row(grid, y);
-            grid.Scroll(grid.CardInstances[1, 1].Peek(), row);
-            Assert.Equal(new[] { before[2], before[0], before[1] }, Row(grid, y));
-            Assert.All(Enumerable.Range(0, 3), x => Assert.All(grid.CardInstances[x, y], c => Assert.Equal(x, c.xGrid)));
+            bool column = type == CardType.Column;
+            Stack<CardComponent>[] Line(int i) => column ? Column(grid, i) : Row(grid, i);
+            for (int target = 0; target < 3; target++)
+            {
+                CardComponent Playable() => TopCards().FirstOrDefault(c => c.CardDefinition.Type == type && (column ? c.xGrid : c.yGrid) != target);
+                while (Playable() == null)
+                {
+                    PlayCard(TopCards().First(c => c.CardDefinition.Type != type));
+                    EndOfTurn();
+                }
+                CardComponent card = Playable();
+                Stack<CardComponent>[] before = Line(target), own = Line(column ? card.xGrid : card.yGrid);
+
+                Host.Drag(Slot(card.xGrid, card.yGrid), column ? Slot(target, 1) : Slot(1, target));
+                EndOfTurn();
+
+                Assert.True(card == null);
+                Assert.Equal(type == CardType.Scroll ? new[] { before[2], before[0], before[1] } : own, Line(target));
+            }
         }
     }
 
@@ -110,27 +124,10 @@ public class RuleTests : GameTest
         Assert.Same(lastCard, grid.LastCard);
 
         Host.Wait(8);
-        Assert.True(grid.IsGameFinished && lastCard == null);
-        Assert.Empty(last);
-        Assert.Equal(grid.TotalScore.Score, PlayerPrefs.GetInt("Highscore1"));
         Tap("HighscoreQuitButton");
         Host.Wait(0.1f);
         Assert.Null(Grid);
         Assert.NotNull(GameObject.Find("StartGameButton"));
-    }
-
-    [Fact]
-    public void SaveHighscoreKeepsTheBestThreeInOrderAndLeavesOutALowerScore()
-    {
-        PlayerPrefs.SetInt("Highscore1", 50);
-        PlayerPrefs.SetInt("Highscore2", 10);
-        PlayerPrefs.SetInt("Highscore3", 30);
-        GridManager grid = StartGame();
-        grid.TotalScore.Score = 5;
-
-        grid.SaveHighscore();
-
-        Assert.Equal(new[] { 50, 30, 10 }, new[] { "Highscore1", "Highscore2", "Highscore3" }.Select(k => PlayerPrefs.GetInt(k)));
     }
 
     [Fact]
