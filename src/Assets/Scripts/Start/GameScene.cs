@@ -9,6 +9,9 @@ public static class GameScene
     static readonly float[] ColumnX = { 120, 270, 420 };
     static readonly float[] RowY = { 250, 450, 650 };
 
+    // Below the screen, as the highscore window: the scripts park the drop targets and the tutorial's arrow on the pile
+    static readonly Vector2 DiscardPilePosition = new Vector2(270, -400);
+
     // The slots' names, by column left to right, then row bottom to top
     static readonly string[,] SlotNames =
     {
@@ -25,8 +28,7 @@ public static class GameScene
         grid.Canvas = canvas.GetComponent<Canvas>();
         grid.Deck = Resources.Load<DeckDefinition>("Deck");
 
-        // Below the screen, as the highscore window: the scripts park the drop targets and the tutorial's arrow on it
-        grid.DiscardPile = SceneBuilder.Make("DiscardPile", canvas, 270, -400, 120, 160);
+        grid.DiscardPile = SceneBuilder.Make("DiscardPile", canvas, DiscardPilePosition.x, DiscardPilePosition.y, 120, 160);
         SceneBuilder.AddImage(grid.DiscardPile, Resources.Load<Sprite>("Sprites/CardBack"));
         grid.DiscardPile.AddComponent<DiscardPile>().GridManager = grid;
 
@@ -154,7 +156,7 @@ public static class GameScene
     // A drop target, resting on the discard pile until a drag places it; found by its collider, not by the pointer
     static GameObject ActionTarget<T>(string name, Transform parent, float width, float height) where T : Component, new()
     {
-        GameObject target = SceneBuilder.Make(name, parent, 270, -400, width, height);
+        GameObject target = SceneBuilder.Make(name, parent, DiscardPilePosition.x, DiscardPilePosition.y, width, height);
         SceneBuilder.AddImage(target, Resources.Load<Sprite>("Sprites/ActionBorder"), raycastTarget: false);
         target.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
         target.AddComponent<T>();
