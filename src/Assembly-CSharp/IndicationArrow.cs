@@ -133,7 +133,7 @@ public class IndicationArrow : MonoBehaviour
 
     public void ResumeAnimation()
     {
-        MySequence.Complete();
+        MySequence.Kill();
         Animation();
         transform.position = new Vector2(Target.transform.position.x + XOffset * GridManager.Canvas.scaleFactor, Target.transform.position.y + YOffset * GridManager.Canvas.scaleFactor);
     }

@@ -381,6 +381,13 @@ public class JobTests : GameTest
         Assert.Equal(new[] { grid.FirstPlayableSwap }, TopCards().Where(c => c.IsDraggable));
         Assert.Same(grid.FirstPlayableSwap.transform, OverlayTutorial.SoftMask.MaskArea);
         Assert.Same(grid.FirstPlayableSwap.gameObject, grid.IndicationArrow.Target);
+        // Dropped on no target, the card is offered again by one bobbing arrow, which holds still while the card is held
+        Host.Drag(Slot(0, 2), new Vector2(270, 60));
+        Host.Press(Slot(0, 2));
+        float heldAt = grid.IndicationArrow.transform.position.y;
+        Host.Wait(1);
+        Assert.Equal(heldAt, grid.IndicationArrow.transform.position.y);
+        Host.Release(Slot(0, 2));
         PlayCard(grid.FirstPlayableScroll);
         Host.Wait(2);
         Assert.Same(grid.FirstPlayableScroll, grid.CardInstances[1, 2].Peek());

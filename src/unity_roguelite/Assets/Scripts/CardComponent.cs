@@ -57,6 +57,7 @@ public class CardComponent : MonoBehaviour
 
         if (InDiscard == true)
         {
+            InDiscard = false;
             MoveToDiscardPile();
         }
 
