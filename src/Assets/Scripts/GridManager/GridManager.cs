@@ -834,8 +834,8 @@ public class GridManager : MonoBehaviour
                     SetAllCardsDraggable(false);
                     FirstPlayableSwap = CardInstances[0, 2].Peek();
                     FirstPlayableScroll = CardInstances[1, 2].Peek();
-                    FirstPlayableRow = CardInstances[2, 2].Peek();
-                    FirstPlayableRoll = CardInstances[1, 1].Peek();
+                    FirstPlayableColumn = CardInstances[2, 2].Peek();
+                    FirstPlayableRow = CardInstances[1, 1].Peek();
                     TextBox.ShowTextBox("Welcome to the world of " + ColoredText("Minikyns", TextColor.Gray) + "!\n\nTap to continue...", boxPos: boxPos);
                     break;
                 case 1: //Text : Explain Minikyns
@@ -891,35 +891,35 @@ public class GridManager : MonoBehaviour
                     TextBox.ShowTextBox("Awesome!", boxPos: boxPos);
                     IndicationArrow.NewTarget = true;
                     IndicationArrow.GoToTarget(DiscardPile.gameObject, 0, 70, ArrowRotation.None);
-                    CurrentPlayableCard = FirstPlayableRow;
+                    CurrentPlayableCard = FirstPlayableColumn;
                     break;
                 case 11: //Text : Red third effect
                     TextBox.ShowTextBox("" + ColoredText("Red Minikyns", TextColor.Red) + " can exchange their whole column with another column.", boxPos: boxPos);
+                    IndicationArrow.NewTarget = true;
+                    IndicationArrow.GoToTarget(FirstPlayableColumn.gameObject, 0, 70, ArrowRotation.None);
+                    OverlayTutorial.ChangeFocus(FirstPlayableColumn.gameObject);
+                    OverlayTutorial.OverlayEnabled();
+                    CurrentPlayableCard = null;
+                    break;
+                case 12: //Logic : Enable drag for the red card
+                    FirstPlayableColumn.IsDraggable = true;
+                    break;
+                case 13: //Text : Bravo, fourth color
+                    TextBox.ShowTextBox("Good!", boxPos: boxPos);
+                    IndicationArrow.NewTarget = true;
+                    IndicationArrow.GoToTarget(DiscardPile.gameObject, 0, 70, ArrowRotation.None);
+                    CurrentPlayableCard = FirstPlayableRow;
+                    break;
+                case 14: //Text : Blue fourth effect
+                    TextBox.ShowTextBox("Finally, " + ColoredText("blue Minikyns", TextColor.Blue) + " can exchange their whole row with another row.", boxPos: boxPos);
                     IndicationArrow.NewTarget = true;
                     IndicationArrow.GoToTarget(FirstPlayableRow.gameObject, 0, 70, ArrowRotation.None);
                     OverlayTutorial.ChangeFocus(FirstPlayableRow.gameObject);
                     OverlayTutorial.OverlayEnabled();
                     CurrentPlayableCard = null;
                     break;
-                case 12: //Logic : Enable drag for the red card
-                    FirstPlayableRow.IsDraggable = true;
-                    break;
-                case 13: //Text : Bravo, fourth color
-                    TextBox.ShowTextBox("Good!", boxPos: boxPos);
-                    IndicationArrow.NewTarget = true;
-                    IndicationArrow.GoToTarget(DiscardPile.gameObject, 0, 70, ArrowRotation.None);
-                    CurrentPlayableCard = FirstPlayableRoll;
-                    break;
-                case 14: //Text : Blue fourth effect
-                    TextBox.ShowTextBox("Finally, " + ColoredText("blue Minikyns", TextColor.Blue) + " can exchange their whole row with another row.", boxPos: boxPos);
-                    IndicationArrow.NewTarget = true;
-                    IndicationArrow.GoToTarget(FirstPlayableRoll.gameObject, 0, 70, ArrowRotation.None);
-                    OverlayTutorial.ChangeFocus(FirstPlayableRoll.gameObject);
-                    OverlayTutorial.OverlayEnabled();
-                    CurrentPlayableCard = null;
-                    break;
                 case 15: //Logic : Enable drag for the blue card
-                    FirstPlayableRoll.IsDraggable = true;
+                    FirstPlayableRow.IsDraggable = true;
                     break;
                 case 16: //Text : Explain starting place of base card
                     TextBox.ShowTextBox("Wonderful! Let see how they can obtain more " + ColoredText("love",  TextColor.Pink) + ".", boxPos: boxPos);
@@ -1091,8 +1091,8 @@ public class GridManager : MonoBehaviour
     public static bool FirstPlay;
     public CardComponent FirstPlayableSwap;
     public CardComponent FirstPlayableScroll;
+    public CardComponent FirstPlayableColumn;
     public CardComponent FirstPlayableRow;
-    public CardComponent FirstPlayableRoll;
     private bool _gameStarted;
     public float MoveAnimationDuration = 0.5f;
     public List<int> Highscores { get; private set; } = new List<int>();
@@ -1125,10 +1125,10 @@ public class GridManager : MonoBehaviour
     public bool SwapCardLearned { get; set; }
     public bool FirstScrollCardPlayed { get; set; }
     public bool ScrollCardLearned { get; set; }
+    public bool FirstColumnCardPlayed { get; set; }
+    public bool ColumnCardLearned { get; set; }
     public bool FirstRowCardPlayed { get; set; }
     public bool RowCardLearned { get; set; }
-    public bool FirstRollCardPlayed { get; set; }
-    public bool RollCardLearned { get; set; }
 
     public int PlacementRow { get; set; } = 0;
     public int PlacementColumn { get; set; } = 0;

@@ -9,22 +9,22 @@ public class ColumnCardComponent : CardComponent
     {
         base.PlayCard(columnComp);
 
-        ColumnID RowID = ColumnID.None;
+        ColumnID columnID = ColumnID.None;
 
         if(columnComp.ColumnX == 0)
         {
-            RowID = ColumnID.Left;
+            columnID = ColumnID.Left;
         }
         else if(columnComp.ColumnX == 1)
         {
-            RowID = ColumnID.Middle;
+            columnID = ColumnID.Middle;
         }
         else if(columnComp.ColumnX == 2)
         {
-            RowID = ColumnID.Right;
+            columnID = ColumnID.Right;
         }
 
-        GridManager.Column(this, RowID);
+        GridManager.Column(this, columnID);
     }
 
 }
