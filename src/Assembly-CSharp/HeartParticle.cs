@@ -15,8 +15,6 @@ public class HeartParticle : MonoBehaviour
         AudioData = GetComponent<AudioSource>();
         transform.localScale = new Vector2(0, 0);
 
-        Sequence mySequence = DOTween.Sequence();
-
         GameObject gridManager = GameObject.FindGameObjectWithTag("GridManager");
         GridManager = gridManager.GetComponent<GridManager>();
         

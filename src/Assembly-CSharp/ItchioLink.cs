@@ -8,12 +8,10 @@ public class ItchioLink : MonoBehaviour
 
     private void Awake()
     {
-        Button itchio = ItchioButton.GetComponent<Button>();
         ItchioButton.onClick.AddListener(() => 
         {
             Application.OpenURL("https://galretia.itch.io/minikyns");
 
-            GetComponent<AudioSource>();
             FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
         });
     }

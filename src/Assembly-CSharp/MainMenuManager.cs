@@ -16,7 +16,6 @@ public class MainMenuManager : MonoBehaviour
 
     public void StartGame()
     {
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
         Sequence mySequence = DOTween.Sequence();

@@ -55,7 +55,6 @@ public class MainPauseMenu : MonoBehaviour
 
         GameObject canvObject = GameObject.FindGameObjectWithTag("Canvas");
         CanvasObject = canvObject.GetComponent<Canvas>();
-        GameObject audioManager = GameObject.FindGameObjectWithTag("AudioManager");
 
         CheckSound();
         CheckMusic();
@@ -68,7 +67,6 @@ public class MainPauseMenu : MonoBehaviour
 
     public void RestartGame()
     {
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
         PlayerPrefs.SetInt("FirstPlay", 0);
 
@@ -81,7 +79,6 @@ public class MainPauseMenu : MonoBehaviour
 
     public void Credits()
     {
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
         SpecialThanksPage.transform.SetAsLastSibling();
@@ -95,7 +92,6 @@ public class MainPauseMenu : MonoBehaviour
     {
         if(sound == true)
         {
-            GetComponent<AudioSource>();
             FmodMusicManager.PlaySound(SoundName.ButtonCancel);
         }
 
@@ -107,7 +103,6 @@ public class MainPauseMenu : MonoBehaviour
 
     public void Highscores()
     {
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
         HighscoresPage.transform.SetAsLastSibling();
@@ -118,7 +113,6 @@ public class MainPauseMenu : MonoBehaviour
     {
         if(sound == true)
         {
-            GetComponent<AudioSource>();
             FmodMusicManager.PlaySound(SoundName.ButtonCancel);
         }
 
@@ -129,7 +123,6 @@ public class MainPauseMenu : MonoBehaviour
     {
         PlayerPrefs.SetInt("FirstPlay", 1);
 
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
         Sequence mySequence = DOTween.Sequence();
@@ -148,7 +141,6 @@ public class MainPauseMenu : MonoBehaviour
 
             IsGamePaused = true;
 
-            GetComponent<AudioSource>();
             FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
         }
         else
@@ -159,7 +151,6 @@ public class MainPauseMenu : MonoBehaviour
 
     public void SoundToggle()
     {
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
         GameContext.SoundEnabled = !GameContext.SoundEnabled;
@@ -169,7 +160,6 @@ public class MainPauseMenu : MonoBehaviour
 
     public void MusicToggle()
     {
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
         GameContext.MusicEnabled = !GameContext.MusicEnabled;
@@ -224,7 +214,6 @@ public class MainPauseMenu : MonoBehaviour
 
         if(sound == true)
         {
-            GetComponent<AudioSource>();
             FmodMusicManager.PlaySound(SoundName.ButtonCancel);
         }
     }
@@ -233,7 +222,6 @@ public class MainPauseMenu : MonoBehaviour
     {
         PlayerPrefs.SetInt("FirstPlay", 0);
 
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
         Sequence mySequence = DOTween.Sequence();
@@ -246,7 +234,6 @@ public class MainPauseMenu : MonoBehaviour
     {
         Application.OpenURL("http://www.galretia.com/privacy-policy/");
 
-        GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.ButtonConfirm);
 
     }

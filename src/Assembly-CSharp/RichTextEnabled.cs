@@ -5,7 +5,7 @@ public class RichTextEnabled : MonoBehaviour
 {
     void Awake()
     {
-        TextMeshProUGUI TextMesh = GetComponent<TextMeshProUGUI>();
-        TextMesh.richText = true;
+        TextMeshProUGUI textMesh = GetComponent<TextMeshProUGUI>();
+        textMesh.richText = true;
     }
 }

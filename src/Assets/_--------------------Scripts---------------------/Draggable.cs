@@ -20,14 +20,14 @@ public class Draggable : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoin
 
     private void Start()
     {
-        GameObject GridManagerObject = GameObject.FindGameObjectWithTag("GridManager");
-        GridManager = GridManagerObject.GetComponent<GridManager>();
+        GameObject gridManagerObject = GameObject.FindGameObjectWithTag("GridManager");
+        GridManager = gridManagerObject.GetComponent<GridManager>();
 
-        GameObject ActionPointerObject = GameObject.FindGameObjectWithTag("ActionPointer");
-        ActionPointer = ActionPointerObject.GetComponent<ActionPointer>();
+        GameObject actionPointerObject = GameObject.FindGameObjectWithTag("ActionPointer");
+        ActionPointer = actionPointerObject.GetComponent<ActionPointer>();
 
-        GameObject CardSelectorObjects = GameObject.FindGameObjectWithTag("CardSelector");
-        CardSelector = CardSelectorObjects.GetComponent<CardSelector>();
+        GameObject cardSelectorObject = GameObject.FindGameObjectWithTag("CardSelector");
+        CardSelector = cardSelectorObject.GetComponent<CardSelector>();
     }
 
     public void OnPointerDown(PointerEventData eventData)
@@ -156,7 +156,7 @@ public class Draggable : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoin
                     if (hitFrom != null)
                     {
                         GridManager.CanPlayCard = false;
-                        SelectedCardComp.PlayCard(hitFrom.GetComponent<CardActionComponent>().currentCard);
+                        SelectedCardComp.PlayCard(hitFrom.currentCard);
                     }
                     else
                     {

@@ -671,7 +671,6 @@ public class GridManager : MonoBehaviour
     
     public void AddCardScoreToTotal(CardComponent card, bool doubled = false)
     {
-        var cardDefId = card.CardDefinition.Type;
         GameObject heartParticle = new GameObject();
         Destroy(heartParticle);
         var scoreText = Instantiate(ScoreTextPrefab, card.gameObject.transform.position, Quaternion.identity, ScoreTextContainer.transform);

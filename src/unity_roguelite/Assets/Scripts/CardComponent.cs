@@ -45,9 +45,8 @@ public class CardComponent : MonoBehaviour
         //for some reason CardBack being static keeps the sprite from being removed the second time the game is loaded.
         if (CardBack == null)
         {
-            Texture2D sprite = null;
-            sprite = (Texture2D)Resources.Load("Sprites/CardBack");
-            CardBack = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            Texture2D cardBackTexture = (Texture2D)Resources.Load("Sprites/CardBack");
+            CardBack = Sprite.Create(cardBackTexture, new Rect(0, 0, cardBackTexture.width, cardBackTexture.height), new Vector2(0, 0));
         }
     }
 
@@ -364,7 +363,6 @@ public class CardComponent : MonoBehaviour
         IsFlipping = true;
         _startAnimationTime = Time.time;
 
-        var myAudio = this.GetComponent<AudioSource>();
         FmodMusicManager.PlaySound(SoundName.FlipCard);
 
     }
