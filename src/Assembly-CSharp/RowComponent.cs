@@ -36,15 +36,15 @@ public class RowComponent : MonoBehaviour
     public void ChangeSprite() // Changes between two images to show that this is a viable input option
     {
 
-        Image rowGameObject = GetComponent<Image>();
+        Image rowImage = GetComponent<Image>();
 
         if(Hovered == true)
         {
-            rowGameObject.sprite = ActionBorderActive;
+            rowImage.sprite = ActionBorderActive;
         }
         else
         {
-            rowGameObject.sprite = ActionBorder;
+            rowImage.sprite = ActionBorder;
         }
         
         

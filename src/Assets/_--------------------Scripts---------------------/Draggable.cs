@@ -427,7 +427,7 @@ public class Draggable : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoin
                     }
 
                     GridManager.CardActions[i].transform.SetAsLastSibling();
-                    GridManager.CardActions[i].transform.position = new Vector2((cardActionPlaced.transform.position.x), (cardActionPlaced.transform.position.y + cardActionYOffSet));
+                    GridManager.CardActions[i].transform.position = new Vector2(cardActionPlaced.transform.position.x, cardActionPlaced.transform.position.y + cardActionYOffSet);
 
                     ActionPointer.transform.SetAsLastSibling();
                 }
@@ -495,8 +495,8 @@ public class Draggable : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoin
             rowActionFirst.transform.SetAsLastSibling();
             rowActionSecond.transform.SetAsLastSibling();
 
-            rowActionFirst.transform.position = new Vector2((cardActionPlacedFirst.transform.position.x), (cardActionPlacedFirst.transform.position.y + cardActionYOffSet));
-            rowActionSecond.transform.position = new Vector2((cardActionPlacedSecond.transform.position.x), (cardActionPlacedSecond.transform.position.y + cardActionYOffSet));
+            rowActionFirst.transform.position = new Vector2(cardActionPlacedFirst.transform.position.x, cardActionPlacedFirst.transform.position.y + cardActionYOffSet);
+            rowActionSecond.transform.position = new Vector2(cardActionPlacedSecond.transform.position.x, cardActionPlacedSecond.transform.position.y + cardActionYOffSet);
 
 
             ActionPointer.transform.SetAsLastSibling();
@@ -558,8 +558,8 @@ public class Draggable : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoin
             columnActionFirst.transform.SetAsLastSibling();
             columnActionSecond.transform.SetAsLastSibling();
 
-            columnActionFirst.transform.position = new Vector2((cardActionPlacedFirst.transform.position.x), (cardActionPlacedFirst.transform.position.y + cardActionYOffSet));
-            columnActionSecond.transform.position = new Vector2((cardActionPlacedSecond.transform.position.x), (cardActionPlacedSecond.transform.position.y + cardActionYOffSet));
+            columnActionFirst.transform.position = new Vector2(cardActionPlacedFirst.transform.position.x, cardActionPlacedFirst.transform.position.y + cardActionYOffSet);
+            columnActionSecond.transform.position = new Vector2(cardActionPlacedSecond.transform.position.x, cardActionPlacedSecond.transform.position.y + cardActionYOffSet);
 
 
             ActionPointer.transform.SetAsLastSibling();

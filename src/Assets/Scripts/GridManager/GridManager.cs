@@ -19,7 +19,7 @@ public class GridManager : MonoBehaviour
     }
     void Awake()
     {
-        FirstPlay = PlayerPrefs.GetInt("FirstPlay", 1) == 1? true:false;
+        FirstPlay = PlayerPrefs.GetInt("FirstPlay", 1) == 1;
         Highscores.Add(PlayerPrefs.GetInt("Highscore1", 0));
         Highscores.Add(PlayerPrefs.GetInt("Highscore2", 0));
         Highscores.Add(PlayerPrefs.GetInt("Highscore3", 0));
@@ -700,7 +700,7 @@ public class GridManager : MonoBehaviour
         {
             for (int x = 0; x < Columns; x++)
             {
-                if (CardInstances[x, y].Count() == (0))
+                if (CardInstances[x, y].Count() == 0)
                 {
                     emptySlot++;
                 }
@@ -711,7 +711,7 @@ public class GridManager : MonoBehaviour
             for (int x = 0; x < Columns; x++)
             {
                 if (emptySlot == 8 &&
-                    CardInstances[x, y].Count() == (1))
+                    CardInstances[x, y].Count() == 1)
                 {
                     LastCard = CardInstances[x, y].Peek();
                     var lastCardSeq = DOTween.Sequence();
@@ -1020,7 +1020,7 @@ public class GridManager : MonoBehaviour
 
     public Sprite Sprite;
 
-    public float _cardSize { get; private set; } = 0.9f;
+    public float CardSize { get; private set; } = 0.9f;
 
     public DeckDefinition Deck;
 
@@ -1050,7 +1050,7 @@ public class GridManager : MonoBehaviour
 
     public List<GameObject> CardActions;
 
-    public DG.Tweening.Sequence DiscardSequence;
+    public Sequence DiscardSequence;
     
     public GameObject CardContainer;
     public GameObject ScoreTextContainer;

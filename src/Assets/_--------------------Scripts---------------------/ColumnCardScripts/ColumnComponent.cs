@@ -35,15 +35,15 @@ public class ColumnComponent : MonoBehaviour
 
     public void ChangeSprite()
     {
-        Image thisSprite = this.GetComponent<Image>();
+        Image columnImage = this.GetComponent<Image>();
 
         if(Hovered == true)
         {
-            thisSprite.sprite = ActionBorderActive;
+            columnImage.sprite = ActionBorderActive;
         }
         else
         {
-            thisSprite.sprite = ActionBorder;
+            columnImage.sprite = ActionBorder;
         }
     }
 }

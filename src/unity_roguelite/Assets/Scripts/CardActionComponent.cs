@@ -36,15 +36,15 @@ public class CardActionComponent : MonoBehaviour
 
     public void ChangeSprite()
     {
-        var mySprite = this.GetComponent<Image>();
+        var cardActionImage = this.GetComponent<Image>();
 
         if (Hovered == true)
         {
-            mySprite.sprite = ActionBorderActive;
+            cardActionImage.sprite = ActionBorderActive;
         }
         else if (Hovered == false)
         {
-            mySprite.sprite = ActionBorder;
+            cardActionImage.sprite = ActionBorder;
         }
     }
 }
